@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class Highscores
+{
+  public List<DailyUserHighscores> scores { get; set; }
+}
