@@ -1,13 +1,25 @@
+using System;
 using System.IO;
-using CodeStage.AntiCheat.ObscuredTypes;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts on an empty scene, a clean clock and empty prefs in a folder of its own.</summary>
+/// <summary>Each test starts on an empty scene, a clean clock and empty prefs in a folder of its
+/// own, with every request going to the server stand-in.</summary>
 public abstract class Scene
 {
+    static readonly string scoresPath = Path.GetTempFileName();
+    static readonly Lazy<ScoreServer> server = new Lazy<ScoreServer>(() =>
+    {
+        var s = new ScoreServer(scoresPath);
+        s.Start();
+        return s;
+    });
+
     protected Scene()
     {
         Engine.Reset();
@@ -15,10 +27,33 @@ public abstract class Scene
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Screen.width = 1080;
         Screen.height = 1920;
+        File.WriteAllText(scoresPath, "[]");
+        HttpClient.DefaultProxy = new Proxy(null);
     }
+
+    /// <summary>Every request goes to the server stand-in, but those for the failing page.</summary>
+    protected class Proxy : IWebProxy
+    {
+        readonly string failingPage;
+        public Proxy(string failingPage) { this.failingPage = failingPage; }
+        public ICredentials Credentials { get; set; }
+        public bool IsBypassed(Uri host) { return false; }
+
+        public Uri GetProxy(Uri destination)
+        {
+            return new Uri("http://127.0.0.1:" + (failingPage != null && destination.AbsolutePath.EndsWith("/" + failingPage) ? 9 : server.Value.Port));
+        }
+    }
+
+    protected static void Scores(string json) { File.WriteAllText(scoresPath, json); }
 
     protected static T Add<T>(string name = null) where T : Component
     {
         return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
     }
+
+    /// <summary>The text of the newest active text mesh of that name.</summary>
+    protected static string Text(string name) { return Engine.Find<tk2dTextMesh>().Last(t => t.name == name).text; }
+
+    protected static bool Shown<T>() { return Engine.Find<T>().Any(); }
 }
