@@ -3,6 +3,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using PathologicalGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -66,6 +68,10 @@ public class MainMenuScene
 
     public static void Main()
     {
+        // No request may leave this machine: without a proxy setting, requests go to the server
+        // stand-in's default port.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy")))
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:8765");
         Application.persistentDataPath = Path.Combine(Environment.CurrentDirectory, "prefs");
         Screen.width = 1080;
         Screen.height = 1920;
@@ -81,7 +87,11 @@ public class MainMenuScene
             switch (words[0])
             {
                 case "click": if (!Click(argument)) Console.WriteLine("no active item named " + argument); break;
-                case "type": Engine.Find<tk2dUITextInput>().Last().Text = argument; break;
+                case "type":
+                    tk2dUITextInput input = Engine.Find<tk2dUITextInput>().LastOrDefault();
+                    if (input != null) input.Text = argument;
+                    else Console.WriteLine("no active text input");
+                    break;
                 case "settings": scene.OpenSettings(); break;
                 case "pause": Engine.Pause(true); break;
                 case "resume": Engine.Pause(false); break;
