@@ -44,15 +44,11 @@ public class ScoreServer
         {
             while (true)
             {
-                TcpClient client;
-                try { client = await listener.AcceptTcpClientAsync(); }
-                catch (Exception) { return; }
+                TcpClient client = await listener.AcceptTcpClientAsync();
                 _ = Task.Run(() => Handle(client));
             }
         });
     }
-
-    public void Stop() { listener.Stop(); }
 
     void Handle(TcpClient client)
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAErrorSeverity { Debug, Info, Warning, Error, Critical }
+    public enum GAErrorSeverity { Debug }
 
     public static class GameAnalytics
     {
