@@ -72,9 +72,10 @@ public class DailyController : MonoBehaviour
       string url = "http://melnorix.com/time.php";
       WWW servertime = new WWW(url);
       yield return servertime;
-      if (servertime.error == null && !string.IsNullOrEmpty(servertime.text))
+      DateTime endTime;
+      if (servertime.error == null && !string.IsNullOrEmpty(servertime.text)
+        && DateTime.TryParseExact(servertime.text, "ddMMyyyyHHmmss", null, System.Globalization.DateTimeStyles.AllowWhiteSpaces, out endTime))
       {
-        DateTime endTime = DateTime.ParseExact(servertime.text, "ddMMyyyyHHmmss", null);
         DateTime localEndTime = endTime.ToLocalTime();
 
         if (string.IsNullOrEmpty(ObscuredPrefs.GetString("fixedDailyGameTime")))

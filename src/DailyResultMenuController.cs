@@ -30,6 +30,8 @@ public class DailyResultMenuController : MonoBehaviour
   public tk2dUIItem dayButton;
 
   private List<ResultItemController> resultItemList = new List<ResultItemController>();
+  private Coroutine dailyScoresRoutine;
+  private Coroutine userScoreRoutine;
 
   public void Display(DateTime localTime)
   {
@@ -68,8 +70,14 @@ public class DailyResultMenuController : MonoBehaviour
     DateTime queryDateTime = new DateTime();
     queryDateTime = Convert.ToDateTime(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("fixedDailyGameTime"));
 
-    StartCoroutine(CoDisplayDailyScores(queryDateTime));
-    StartCoroutine(CoDisplayUserScore(queryDateTime));
+    // A request still pending for the other day would add its rows too.
+    if (dailyScoresRoutine != null)
+    {
+      StopCoroutine(dailyScoresRoutine);
+      StopCoroutine(userScoreRoutine);
+    }
+    dailyScoresRoutine = StartCoroutine(CoDisplayDailyScores(queryDateTime));
+    userScoreRoutine = StartCoroutine(CoDisplayUserScore(queryDateTime));
   }
 
   private void Yesterday()
@@ -86,8 +94,13 @@ public class DailyResultMenuController : MonoBehaviour
     newDayDateTime = newDayDateTime.AddDays(-1);
     descText.SetText(newDayDateTime.ToShortDateString());
 
-    StartCoroutine(CoDisplayDailyScores(newDayDateTime));
-    StartCoroutine(CoDisplayUserScore(newDayDateTime));
+    if (dailyScoresRoutine != null)
+    {
+      StopCoroutine(dailyScoresRoutine);
+      StopCoroutine(userScoreRoutine);
+    }
+    dailyScoresRoutine = StartCoroutine(CoDisplayDailyScores(newDayDateTime));
+    userScoreRoutine = StartCoroutine(CoDisplayUserScore(newDayDateTime));
   }
 
   private IEnumerator CoDisplayDailyScores(DateTime time)
@@ -215,7 +228,7 @@ public class DailyResultMenuController : MonoBehaviour
     }
     else
     {
-      errorText.SetText(LanguageManager.GetText("error.highscores.load"));
+      userErrorText.SetText(LanguageManager.GetText("error.highscores.load"));
     }
     yield return null;
   }

@@ -86,11 +86,11 @@ public class DailyTasksManager : MonoBehaviour {
             string url = "http://timeserver.example/time.php";
             WWW servertime = new WWW(url);
             yield return servertime;
-            if (servertime.error == null && servertime.text != null && servertime.text != string.Empty) {
-
-                // ParseExact with a null provider yields a value of unspecified kind. ToLocalTime
-                // treats that as UTC, so the server text is read as UTC.
-                System.DateTime newTime = System.DateTime.ParseExact(servertime.text, "ddMMyyyyHHmmss", null);
+            // TryParseExact with a null provider yields a value of unspecified kind. ToLocalTime
+            // treats that as UTC, so the server text is read as UTC.
+            System.DateTime newTime;
+            if (servertime.error == null && servertime.text != null && servertime.text != string.Empty
+                && System.DateTime.TryParseExact(servertime.text, "ddMMyyyyHHmmss", null, System.Globalization.DateTimeStyles.AllowWhiteSpaces, out newTime)) {
 
 
                 System.DateTime t = newTime.ToLocalTime();
@@ -120,8 +120,8 @@ public class DailyTasksManager : MonoBehaviour {
 
             }
             else {
-                // A failed time request falls back to the device clock, just like having no
-                // connection.
+                // A failed or unreadable time answer falls back to the device clock, just like having
+                // no connection.
                 CheckAchievementsWithDeviceLocalTime();
             }
         }
@@ -266,7 +266,7 @@ public class DailyTasksManager : MonoBehaviour {
 
                         rg = moneyMinMax[3].Split(new char[] { ',' });
 
-                        res += ra.Next(int.Parse(rg[0]), int.Parse(rg[1]));
+                        res += rg[ra.Next(0, rg.Length)];
 
                         res += ",empty,empty";
                         break;
@@ -277,7 +277,7 @@ public class DailyTasksManager : MonoBehaviour {
                         rg = moneyMinMax[4].Split(new char[] { ',' });
 
 
-                        res += ra.Next(int.Parse(rg[0]), int.Parse(rg[1]));
+                        res += rg[ra.Next(0, rg.Length)];
                         res += ",";
 
                         int setIndex = ra.Next(0, setTemp.Count);
@@ -293,7 +293,7 @@ public class DailyTasksManager : MonoBehaviour {
                         res += "0,";
                         rg = moneyMinMax[5].Split(new char[] { ',' });
 
-                        res += ra.Next(int.Parse(rg[0]), int.Parse(rg[1]));
+                        res += rg[ra.Next(0, rg.Length)];
                         res += ",empty,empty";
 
                         break;

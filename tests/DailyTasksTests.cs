@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -78,6 +79,7 @@ public class DailyTasksTests : Scene
     public void TasksKeepTheirRulesOnEveryDay()
     {
         DailyTasksManager manager = Add<DailyTasksManager>();
+        var all = new List<string[]>();
         for (DateTime day = new DateTime(2026, 1, 1); day.Year == 2026; day = day.AddDays(1))
         {
             ObscuredPrefs.SetString("fixedDailyTime", day.ToString());
@@ -89,6 +91,15 @@ public class DailyTasksTests : Scene
             Assert.All(used, p => Assert.Equal(5, p.Length));
             Assert.All(used.Where(p => p[3] == "skull"), p => Assert.True(int.Parse(p[2]) <= 3));
             Assert.All(used.Where(p => p[4] == "set"), p => Assert.True(int.Parse(p[2]) <= 15));
+            all.AddRange(used);
         }
+        // Types 3 and 4 draw their goal from their whole list.
+        Assert.Equal(new[] { 5, 6, 7, 8, 9, 10 }, Goals(all, "3"));
+        Assert.Equal(new[] { 3, 4, 5 }, Goals(all, "4"));
+    }
+
+    static int[] Goals(List<string[]> parts, string type)
+    {
+        return parts.Where(p => p[0] == type).Select(p => int.Parse(p[2])).Distinct().OrderBy(n => n).ToArray();
     }
 }

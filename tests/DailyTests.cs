@@ -47,9 +47,12 @@ public class DailyTests : Scene
         Assert.Equal("LoadScene", SceneManager.GetActiveScene().name);
     }
 
-    [Fact]
-    public void ANewDayReplacesTheStoredDayAndStartsTheDaily()
+    [Theory]
+    [InlineData("")]
+    [InlineData("\r\n")]
+    public void ANewDayReplacesTheStoredDayAndStartsTheDaily(string timeEnd)
     {
+        HttpClient.DefaultProxy = new Proxy(null, new TimeServer(DateTime.UtcNow.ToString("ddMMyyyyHHmmss") + timeEnd));
         Player("a1", DateTime.Now.AddDays(-1));
         ClickDaily();
         Engine.Run(1);
@@ -110,9 +113,11 @@ public class DailyTests : Scene
     [Theory]
     [InlineData("network", "No internet connection. The daily challenge needs one.")]
     [InlineData("time.php", "The server can't be reached. Please try again later.")]
+    [InlineData("garbled", "The server can't be reached. Please try again later.")]
     public void FailuresShowTheErrorMenuThatCloses(string failing, string text)
     {
         if (failing == "network") Application.internetReachability = NetworkReachability.NotReachable;
+        else if (failing == "garbled") HttpClient.DefaultProxy = new Proxy(null, new TimeServer("<html>Service unavailable</html>"));
         else HttpClient.DefaultProxy = new Proxy(failing);
         ClickDaily();
         Engine.Run(1);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -31,17 +32,30 @@ public abstract class Scene
         HttpClient.DefaultProxy = new Proxy(null);
     }
 
-    /// <summary>Every request goes to the server stand-in, but those for the failing page.</summary>
+    /// <summary>Every request goes to the server stand-in, or the one given, but those for the failing page.</summary>
     protected class Proxy : IWebProxy
     {
         readonly string failingPage;
-        public Proxy(string failingPage) { this.failingPage = failingPage; }
+        readonly ScoreServer to;
+        public Proxy(string failingPage, ScoreServer to = null) { this.failingPage = failingPage; this.to = to; }
         public ICredentials Credentials { get; set; }
         public bool IsBypassed(Uri host) { return false; }
 
         public Uri GetProxy(Uri destination)
         {
-            return new Uri("http://127.0.0.1:" + (failingPage != null && destination.AbsolutePath.EndsWith("/" + failingPage) ? 9 : server.Value.Port));
+            return new Uri("http://127.0.0.1:" + (failingPage != null && destination.AbsolutePath.EndsWith("/" + failingPage) ? 9 : (to ?? server.Value).Port));
+        }
+    }
+
+    /// <summary>A server stand-in whose time.php answers the given text.</summary>
+    protected class TimeServer : ScoreServer
+    {
+        readonly string time;
+        public TimeServer(string time) : base(scoresPath) { this.time = time; Start(); }
+
+        public override KeyValuePair<int, string> Answer(Uri uri)
+        {
+            return uri.AbsolutePath.EndsWith("/time.php") ? new KeyValuePair<int, string>(200, time) : base.Answer(uri);
         }
     }
 

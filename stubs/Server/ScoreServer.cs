@@ -70,7 +70,7 @@ public class ScoreServer
     }
 
     /// <summary>The status and body for a request, by the last segment of its path.</summary>
-    public KeyValuePair<int, string> Answer(Uri uri)
+    public virtual KeyValuePair<int, string> Answer(Uri uri)
     {
         string page = uri.Segments.Last();
         var query = HttpUtility.ParseQueryString(uri.Query);
@@ -114,7 +114,7 @@ public class ScoreServer
             Console.Error.WriteLine("usage: Server SCORES.json [PORT]");
             Environment.Exit(2);
         }
-        var server = new ScoreServer(args[0], args.Length > 1 ? int.Parse(args[1]) : 8080);
+        var server = new ScoreServer(args[0], args.Length > 1 ? int.Parse(args[1]) : 8765);
         server.Start();
         Console.WriteLine("server stand-in listening on http://127.0.0.1:" + server.Port + "/ (use it as http_proxy)");
         Thread.Sleep(Timeout.Infinite);
