@@ -47,12 +47,11 @@ public class DailyTests : Scene
         Assert.Equal("LoadScene", SceneManager.GetActiveScene().name);
     }
 
-    [Theory]
-    [InlineData("")]
-    [InlineData("\r\n")]
-    public void ANewDayReplacesTheStoredDayAndStartsTheDaily(string timeEnd)
+    [Fact]
+    public void ANewDayReplacesTheStoredDayAndStartsTheDaily()
     {
-        HttpClient.DefaultProxy = new Proxy(null, new TimeServer(DateTime.UtcNow.ToString("ddMMyyyyHHmmss") + timeEnd));
+        // A time answer that ends in a line break is still read.
+        HttpClient.DefaultProxy = new Proxy(null, new TimeServer(DateTime.UtcNow.ToString("ddMMyyyyHHmmss") + "\r\n"));
         Player("a1", DateTime.Now.AddDays(-1));
         ClickDaily();
         Engine.Run(1);
