@@ -105,7 +105,7 @@ public class DailyController : MonoBehaviour
           {
             print("Same day");
             print("daily deck done");
-            DailyResultMenuController resultCon = ((GameObject)Instantiate(dailyResultMenuPrefab)).GetComponent<DailyResultMenuController>() as DailyResultMenuController;
+            DailyResultMenuController resultCon = Instantiate(dailyResultMenuPrefab).GetComponent<DailyResultMenuController>();
             resultCon.transform.parent = mainAnchor;
             resultCon.transform.localPosition = new Vector3(0f, 3000f, 0f);
 
@@ -130,7 +130,7 @@ public class DailyController : MonoBehaviour
 
   private void DisplayError(DailyErrorController.DailyErrorType type)
   {
-    DailyErrorController errorCon = ((GameObject)Instantiate(ErrorMenuPrefab)).GetComponent<DailyErrorController>();
+    DailyErrorController errorCon = Instantiate(ErrorMenuPrefab).GetComponent<DailyErrorController>();
     errorCon.transform.parent = mainAnchor;
     errorCon.transform.localPosition = new Vector3(0f, 3000f, 0f);
     errorCon.Display(type);
@@ -142,7 +142,7 @@ public class DailyController : MonoBehaviour
     ObscuredPrefs.SetBool("dailyDone", true);
     ObscuredPrefs.Save();
 
-    MainController controller = GetComponent<MainController>() as MainController;
+    MainController controller = GetComponent<MainController>();
     controller.StartCoroutine(controller.CoStartAnim());
   }
 
@@ -159,7 +159,7 @@ public class DailyController : MonoBehaviour
       ObscuredPrefs.Save();
       print("New ID: " + ObscuredPrefs.GetString("ID"));
 
-      UsernameMenuController usernameMenu = ((GameObject)Instantiate(UsernameMenuPrefab)).GetComponent<UsernameMenuController>() as UsernameMenuController;
+      UsernameMenuController usernameMenu = Instantiate(UsernameMenuPrefab).GetComponent<UsernameMenuController>();
       usernameMenu.transform.parent = mainAnchor;
       usernameMenu.transform.localPosition = new Vector3(0f, 3000f, 0f);
       usernameMenu.usernameInputDone = false;

@@ -138,7 +138,7 @@ public class DailyResultMenuController : MonoBehaviour
         int yPos = -100;
         for (int i = 0; i < highscores.scores.Count; i++)
         {
-          ResultItemController resItem = ((GameObject)Instantiate(resultItemPrefab)).GetComponent<ResultItemController>() as ResultItemController;
+          ResultItemController resItem = Instantiate(resultItemPrefab).GetComponent<ResultItemController>();
           resItem.transform.parent = content;
           resItem.transform.localPosition = new Vector3(xPos, yPos, 76f);
           resItem.MoveToLayer(55);
