@@ -18,7 +18,7 @@ public class DailyErrorController : MonoBehaviour
     closeButton.sendMessageTarget = gameObject;
     closeButton.SendMessageOnClickMethodName = "Close";
 
-    this.errorText.SetText(LanguageManager.GetText("daily." + "error." + error.ToString()));
+    this.errorText.SetText(LanguageManager.GetText("daily.error." + error.ToString()));
 
     StartCoroutine(CoToggleMenu(true));
   }

@@ -56,19 +56,17 @@ public class DailyResultMenuController : MonoBehaviour
     dayButton.SendMessageOnClickMethodName = "Yesterday";
     dayButtonText.SetText(LanguageManager.GetText("button.yesterday"));
 
-    TimeSpan timeToNewDay = new TimeSpan();
     DateTime endDateTime = new DateTime(time.Year, time.Month, time.Day, 23, 59, 59);
 
-    timeToNewDay = endDateTime - time;
+    TimeSpan timeToNewDay = endDateTime - time;
 
     //Display time till we close
-    string name = LanguageManager.GetText("error.done");
-    name += "\n";
-    name += timeToNewDay.Hours + "h " + timeToNewDay.Minutes + "m " + timeToNewDay.Seconds + "s";
-    descText.SetText(name);
+    string descString = LanguageManager.GetText("error.done");
+    descString += "\n";
+    descString += timeToNewDay.Hours + "h " + timeToNewDay.Minutes + "m " + timeToNewDay.Seconds + "s";
+    descText.SetText(descString);
 
-    DateTime queryDateTime = new DateTime();
-    queryDateTime = Convert.ToDateTime(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("fixedDailyGameTime"));
+    DateTime queryDateTime = Convert.ToDateTime(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("fixedDailyGameTime"));
 
     // A request still pending for the other day would add its rows too.
     if (dailyScoresRoutine != null)
@@ -87,8 +85,7 @@ public class DailyResultMenuController : MonoBehaviour
     dayButton.SendMessageOnClickMethodName = "Today";
     dayButtonText.SetText(LanguageManager.GetText("button.today"));
 
-    DateTime newDayDateTime = new DateTime();
-    newDayDateTime = Convert.ToDateTime(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("fixedDailyGameTime"));
+    DateTime newDayDateTime = Convert.ToDateTime(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("fixedDailyGameTime"));
 
     // get previous day
     newDayDateTime = newDayDateTime.AddDays(-1);
@@ -118,8 +115,7 @@ public class DailyResultMenuController : MonoBehaviour
     print("display highscores");
     errorText.SetText(LanguageManager.GetText("error.loading"));
 
-    string wwwMonthString = "&month=" + time.Month;
-    string url = "http://www.melnorix.com/alchemist/displayDailyScores.php?year=" + time.Year  + wwwMonthString + "&day=" + time.Day;
+    string url = "http://www.melnorix.com/alchemist/displayDailyScores.php?year=" + time.Year + "&month=" + time.Month + "&day=" + time.Day;
     WWW www = new WWW(url);
     yield return www;
     if (www.error == null)
