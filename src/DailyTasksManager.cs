@@ -198,17 +198,17 @@ public class DailyTasksManager : MonoBehaviour {
             // 50 of the 101 possible values are below 50, so about half the tasks get two parts.
             if (ra.Next(0, 101) < 50)
                 split = 2;
-            int hhh = 0;
+            int typeIndex = 0;
             for (int g = 0; g < split; g++) {
 
                 if (g == 1)
                     res += "/";
 
-                hhh = ra.Next(0, typeTemp.Count);
-                res += typeTemp[hhh];
+                typeIndex = ra.Next(0, typeTemp.Count);
+                res += typeTemp[typeIndex];
                 res += ",";
 
-                switch (typeTemp[hhh]) {
+                switch (typeTemp[typeIndex]) {
 
                     case 0:
 
@@ -314,16 +314,16 @@ public class DailyTasksManager : MonoBehaviour {
                         res += randomTime;
                         res += ",";
 
-                        int rrrr = ra.Next(0, shapeTemp.Count);
+                        shapeIndex = ra.Next(0, shapeTemp.Count);
 
                         // Skull is never used with this type; circle is written instead.
-                        if (shapeTemp[rrrr] == "skull") {
-                            res += "circle"; ;
+                        if (shapeTemp[shapeIndex] == "skull") {
+                            res += "circle";
                             res += ",";
                                 
                         }
                         else {
-                            res += shapeTemp[rrrr];
+                            res += shapeTemp[shapeIndex];
                             res += ",";
                         }
 
@@ -337,7 +337,7 @@ public class DailyTasksManager : MonoBehaviour {
                 if (split == 1)
                     res += "/empty";
 
-                typeTemp.RemoveAt(hhh);
+                typeTemp.RemoveAt(typeIndex);
             }
 
             // Writing a task also resets its completion flag.
