@@ -60,7 +60,7 @@ public class CustomerAnimationController : MonoBehaviour {
         toOut
     }
 
-    public IEnumerator CoPlayAnimation(CustomerAnimation cA, WalkState walkState = WalkState.toFront) {
+    public IEnumerator CoPlayAnimation(CustomerAnimation customerAnimation, WalkState walkState = WalkState.toFront) {
         // The current clip goes back to the pool before a new one is spawned, so only one clip per
         // customer stays active.
         if(customer.swf != null)
@@ -68,7 +68,7 @@ public class CustomerAnimationController : MonoBehaviour {
 
         bool restartAnim = false;
 
-        switch (cA) {
+        switch (customerAnimation) {
             case CustomerAnimation.idle:
                 // The pool must hold a prefab named customerType plus the suffix, such as
                 // "GIRL_CUSTOMER_IDLE".
@@ -113,8 +113,8 @@ public class CustomerAnimationController : MonoBehaviour {
             break;
         }
 
-        Renderer[] rS = customer.swf.GetComponentsInChildren<Renderer>();
-        foreach (var currentRenderer in rS) {
+        Renderer[] renderers = customer.swf.GetComponentsInChildren<Renderer>();
+        foreach (var currentRenderer in renderers) {
             currentRenderer.sortingOrder = 4;
         }
 
